@@ -1,0 +1,2 @@
+// Stand-in for the RSG promise library, which the node scripts import but never call.
+namespace RSG { }
