@@ -19,33 +19,25 @@ namespace KigaEngine {
     public abstract List<GameObject> GetAllUsedGameObjects ();
 
     public T showGUIEnum<T> (string label, float labelWidth, T value, float fieldWidth) where T : System.Enum {
-      GUILayout.BeginHorizontal ();
-      GUILayout.Label (label, GUILayout.Width (labelWidth));
-      value = NodeFields.EnumField (value, GUILayout.Width (fieldWidth));
-      GUILayout.EndHorizontal ();
-      return value;
+      return LabelledRow (label, labelWidth, () => NodeFields.EnumField (value, GUILayout.Width (fieldWidth)));
     }
 
     public T showGUIElement<T> (string label, int labelWidth, T value, int fieldWidth) where T : Object {
-      GUILayout.BeginHorizontal ();
-      GUILayout.Label (label, GUILayout.Width (labelWidth));
-      value = NodeFields.ObjectField (value, GUILayout.Width (fieldWidth));
-      GUILayout.EndHorizontal ();
-      return value;
+      return LabelledRow (label, labelWidth, () => NodeFields.ObjectField (value, GUILayout.Width (fieldWidth)));
     }
 
     public int showGUIInt (string label, int labelWidth, int value, int fieldWidth) {
-      GUILayout.BeginHorizontal ();
-      GUILayout.Label (label, GUILayout.Width (labelWidth));
-      value = NodeFields.IntField (value, GUILayout.Width (fieldWidth));
-      GUILayout.EndHorizontal ();
-      return value;
+      return LabelledRow (label, labelWidth, () => NodeFields.IntField (value, GUILayout.Width (fieldWidth)));
     }
 
     public bool showGUIToggle (string label, int labelWidth, bool value, int fieldWidth) {
+      return LabelledRow (label, labelWidth, () => GUILayout.Toggle (value, "", GUILayout.Width (fieldWidth)));
+    }
+
+    private static T LabelledRow<T> (string label, float labelWidth, System.Func<T> field) {
       GUILayout.BeginHorizontal ();
       GUILayout.Label (label, GUILayout.Width (labelWidth));
-      value = GUILayout.Toggle (value, "", GUILayout.Width (fieldWidth));
+      T value = field ();
       GUILayout.EndHorizontal ();
       return value;
     }
