@@ -200,7 +200,7 @@
     /// <summary>
     /// Create runs first to make the ports and defaults, then every field is copied over them. Each
     /// list is a new list, so adding or removing entries on the copy leaves the source node's lists
-    /// alone. The line object and single textures are shared references.
+    /// alone. The line object, the pattern object and single textures are shared references.
     /// </summary>
     public override Node duplicateNode(Vector2 pos) {
       EventNode node = (EventNode) Create (pos);
@@ -210,6 +210,8 @@
       node.textures = new List<Texture2D> (KigaUtils.listDuplicate (textures));
       node.fakeObjects = new List<GameObject> (KigaUtils.listDuplicate (fakeObjects));
       node.notfakeObjects = new List<GameObject> (KigaUtils.listDuplicate (notfakeObjects));
+      node.compareGameObjects = new List<GameObject> (KigaUtils.listDuplicate (compareGameObjects));
+      node.patterGameObject = patterGameObject;
       node.repeated = repeated;
       node.actionType = actionType;
       node.endSound = new SoundActionInEvent (endSound);

@@ -66,8 +66,9 @@
       node.repeated = repeated;
       node.endSound = new SoundActionInEvent (endSound);
       node.stepSound = new SoundActionInEvent (stepSound);
-      // A new list that holds the same ActionOnGO elements as the source.
+      // New lists that hold the same ActionOnGO elements as the source.
       node.endActionOnGO = new List<ActionOnGO> (endActionOnGO);
+      node.stepActionOnGO = new List<ActionOnGO> (stepActionOnGO);
       node.conditionObjects = new List<GameObject> (KigaUtils.listDuplicate (conditionObjects));
       node.conditionTextures = new List<Texture2D> (KigaUtils.listDuplicate (conditionTextures));
       node.stepTime = stepTime;

@@ -103,6 +103,8 @@ public class NodeTests {
     node.endActionOnGO.Add(new ActionOnGO { obj = new GameObject("x") });
     node.endSound.audioClip = new AudioClip();
     node.lineWidth = 0.5f;
+    node.patterGameObject = new GameObject("p");
+    node.compareGameObjects.Add(new GameObject("c"));
     EventNode copy = (EventNode) node.duplicateNode(new Vector2(1, 2));
     Assert.Contains(copy, Node.canvas);
     Assert.Equal((KigaDragType.ROUND, true, 0.5f), (copy.actionType, copy.isCircle, copy.lineWidth));
@@ -112,6 +114,9 @@ public class NodeTests {
     Assert.NotSame(node.endActionOnGO, copy.endActionOnGO);
     Assert.Same(node.endSound.audioClip, copy.endSound.audioClip);
     Assert.NotSame(node.endSound, copy.endSound);
+    Assert.Same(node.patterGameObject, copy.patterGameObject);
+    Assert.Equal(node.compareGameObjects, copy.compareGameObjects);
+    Assert.NotSame(node.compareGameObjects, copy.compareGameObjects);
 
     RandomNode random = Create<RandomNode>();
     random.randomObjects.Add(new GameObject("r"));
@@ -124,8 +129,10 @@ public class NodeTests {
     WaitNode wait = Create<WaitNode>();
     wait.conditionObjects.Add(new GameObject("w"));
     wait.stepTime = 2;
+    wait.stepActionOnGO.Add(new ActionOnGO { obj = new GameObject("s") });
     WaitNode waitCopy = (WaitNode) wait.duplicateNode(new Vector2(0, 0));
     Assert.Equal(2, waitCopy.stepTime);
+    Assert.Equal(wait.stepActionOnGO, waitCopy.stepActionOnGO);
     Assert.Equal(wait.conditionObjects, waitCopy.conditionObjects);
     Assert.NotSame(wait.conditionObjects, waitCopy.conditionObjects);
 
