@@ -1,5 +1,5 @@
 // The start: plays the hosts' part (the node editor, the inspector and the engine) on the real
-// scripts, one block a job, and prints what each gives back.
+// scripts, one block for each thing they do, and prints what each gives back.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -22,7 +22,7 @@ static class Program {
   }
 
   static void Main() {
-    Console.WriteLine("1. Register the nodes");
+    Console.WriteLine("Register the nodes");
     var nodes = new Dictionary<string, KigaNode>();
     foreach (Type type in typeof(KigaNode).Assembly.GetTypes()) {
       NodeAttribute attribute = type.GetCustomAttribute<NodeAttribute>();
@@ -33,12 +33,12 @@ static class Program {
       Console.WriteLine($"  {attribute.contextText}: GetID = {node.GetID}");
     }
 
-    Console.WriteLine("2. Create");
+    Console.WriteLine("Create");
     foreach (KigaNode node in nodes.Values)
       Console.WriteLine($"  {node.GetID}: title {node.name}, rect ({node.rect.x}, {node.rect.y}, {node.rect.width}, {node.rect.height}), " +
         $"in [{string.Join(", ", node.Inputs.Select(p => p.name + ":" + p.typeID))}], out [{string.Join(", ", node.Outputs.Select(p => p.name + ":" + p.typeID))}]");
 
-    Console.WriteLine("3. Draw");
+    Console.WriteLine("Draw");
     foreach (KigaNode node in nodes.Values) {
       node.NodeGUI();
       Console.WriteLine($"  {node.GetID}: title {node.name}, size {node.rect.width}x{node.rect.height}");
@@ -54,7 +54,7 @@ static class Program {
     drag.NodeGUI();
     Console.WriteLine($"  DRAG_DROP: title {drag.name}");
 
-    Console.WriteLine("4. Duplicate");
+    Console.WriteLine("Duplicate");
     foreach (KigaNode node in nodes.Values) {
       Node copy = node.duplicateNode(new Vector2(300, 20));
       if (copy == null) { Console.WriteLine($"  {node.GetID}: null"); continue; }
@@ -65,7 +65,7 @@ static class Program {
     Console.WriteLine($"  ROUND copy: repeated {roundCopy.repeated}, {roundCopy.dstGameObject.Count} destinations, " +
       $"own list {roundCopy.dstGameObject != round.dstGameObject}; canvas holds {Node.canvas.Count} nodes");
 
-    Console.WriteLine("5. Calculate");
+    Console.WriteLine("Calculate");
     NodeOutput source = new NodeOutput();
     source.SetValue<float>(3);
     round.Inputs[0].connection = source;
@@ -74,11 +74,11 @@ static class Program {
     Console.WriteLine($"  unconnected: {unconnected.Calculate()}, output {unconnected.Outputs[0].value ?? "unset"}");
     Console.WriteLine($"  StartNode: {nodes[StartNode.ID].Calculate()}");
 
-    Console.WriteLine("6. Used objects");
+    Console.WriteLine("Used objects");
     foreach (KigaNode node in nodes.Values)
       Console.WriteLine($"  {node.GetID}: {Names(node.GetAllUsedGameObjects())}");
 
-    Console.WriteLine("7. Inspector");
+    Console.WriteLine("Inspector");
     foreach (KigaDragType type in new[] { KigaDragType.ROUND, KigaDragType.MATCH_DRAGGED }) {
       round.actionType = type;
       Console.WriteLine($"  {type}:");
@@ -94,7 +94,7 @@ static class Program {
     RestrictAttribute restrict = typeof(StartNode).GetField("type").GetCustomAttribute<RestrictAttribute>();
     Console.WriteLine($"  StartNode type: {string.Join(", ", ((IList) Call(nodes[StartNode.ID], restrict.MethodName)).Cast<object>())}");
 
-    Console.WriteLine("8. Animate");
+    Console.WriteLine("Animate");
     GameObject thing = new GameObject("thing");
     Texture2D closed = new Texture2D { name = "closed" }, open = new Texture2D { name = "open" };
     thing.AddComponent<SpriteRenderer>().sprite = new Sprite { name = "closed", texture = closed };
